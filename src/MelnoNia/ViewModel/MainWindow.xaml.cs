@@ -1,6 +1,5 @@
 using MelnoNia.ViewModel;
 using Microsoft.Win32;
-using NPS.Controls;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -37,6 +37,7 @@ namespace NPS.WPF.LibLogic.Model
         QuestionnaireReady,
 	    QuestionnarieReject,
         QuestionnaireFailWithServer,
-        QuestionnaireFailWithLowVersion
+        QuestionnaireFailWithLowVersion,
+        Activing
 	}
 }

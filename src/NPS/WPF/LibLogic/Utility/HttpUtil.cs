@@ -247,7 +247,7 @@ namespace NPS.WPF.LibLogic.Utility
             {
                 List<Answers> answers = new List<Answers>();
                 // A null questionnaire throws here and is caught below, giving false.
-                List<Question> questions = questionnaire.Questions;
+                IList<Questions> questions = questionnaire.Questions;
 
                 boundary = DateTime.Now.Ticks.ToString("x");
                 body.AppendFormat(stringKeyHeader, boundary, "questionnaireId"
