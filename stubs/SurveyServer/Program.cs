@@ -63,7 +63,7 @@ namespace SurveyServer
         static Dictionary<string, object> Handle(HttpListenerRequest request, string srvId)
         {
             string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
-            Dictionary<string, string> fields = request.ContentType.StartsWith("multipart/form-data")
+            Dictionary<string, string> fields = (request.ContentType ?? "").StartsWith("multipart/form-data")
                 ? MultipartFields(body, request.ContentType.Substring(request.ContentType.IndexOf("boundary=") + 9))
                 : body.Split('&').Where(p => p.Contains('=')).Select(p => p.Split(new[] { '=' }, 2)).ToDictionary(p => p[0], p => p[1]);
             string id;
