@@ -16,6 +16,7 @@ namespace MelnoNia
 			// Any lock, unlock, logon or logoff raises SessionSwitch, so the app ends on every
 			// session change, not only on lock.
 			SystemEvents.SessionSwitch += this.SystemEvents_SessionSwitch;
+			this.Closed += (sender, e) => SystemEvents.SessionSwitch -= this.SystemEvents_SessionSwitch;
 			this.WindowStartupLocation = WindowStartupLocation.CenterScreen;
 		}
 

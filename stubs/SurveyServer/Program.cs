@@ -65,7 +65,7 @@ namespace SurveyServer
             string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
             Dictionary<string, string> fields = (request.ContentType ?? "").StartsWith("multipart/form-data")
                 ? MultipartFields(body, request.ContentType.Substring(request.ContentType.IndexOf("boundary=") + 9))
-                : body.Split('&').Where(p => p.Contains('=')).Select(p => p.Split(new[] { '=' }, 2)).ToDictionary(p => p[0], p => p[1]);
+                : body.Split('&').Where(p => p.Contains('=')).Select(p => p.Split(new[] { '=' }, 2)).ToDictionary(p => p[0], p => WebUtility.UrlDecode(p[1]));
             string id;
             if (!fields.TryGetValue("srvId", out id) || id != srvId)
             {

@@ -6,13 +6,17 @@ namespace System.Management
 	using System.Collections.Generic;
 	using System.IO;
 
-	public class ManagementObject
+	public class ManagementObject : IDisposable
 	{
 		internal readonly Dictionary<string, object> Properties = new Dictionary<string, object>();
 
 		public object this[string propertyName]
 		{
 			get { return Properties[propertyName]; }
+		}
+
+		public void Dispose()
+		{
 		}
 	}
 
@@ -41,7 +45,7 @@ namespace System.Management
 		}
 	}
 
-	public class ManagementObjectCollection : IEnumerable
+	public class ManagementObjectCollection : IEnumerable, IDisposable
 	{
 		private readonly ManagementObject[] instances;
 
@@ -53,6 +57,10 @@ namespace System.Management
 		public IEnumerator GetEnumerator()
 		{
 			return instances.GetEnumerator();
+		}
+
+		public void Dispose()
+		{
 		}
 	}
 }

@@ -136,33 +136,39 @@ namespace MelnoNia.Helper
 		public static string identifier(string wmiClass, string wmiProperty)
 		{
 			string result = "";
-			ManagementClass mc = new ManagementClass(wmiClass);
-			ManagementObjectCollection moc = mc.GetInstances();
-			foreach (ManagementObject mo in moc)
+			using (ManagementClass mc = new ManagementClass(wmiClass))
+			using (ManagementObjectCollection moc = mc.GetInstances())
 			{
-				//Only get the first one
-				if (result == "")
+				foreach (ManagementObject mo in moc)
 				{
-					try
+					//Only get the first one
+					if (result == "")
 					{
-						if (wmiProperty == ("BIOSVersion"))
+						try
 						{
-							
-							// BIOSVersion is a string array and its second entry is taken; fewer
-							// entries throws and that instance is skipped.
-							result = ((string[])mo[wmiProperty])[1];
-							
-						}
-						else
-						{
-							result = mo[wmiProperty].ToString();
-						}
+							if (wmiProperty == ("BIOSVersion"))
+							{
+								
+								// BIOSVersion is a string array and its second entry is taken; fewer
+								// entries throws and that instance is skipped.
+								result = ((string[])mo[wmiProperty])[1];
+								
+							}
+							else
+							{
+								result = mo[wmiProperty].ToString();
+							}
 
-						break;
-					}
-					catch (Exception)
-					{
-						
+							break;
+						}
+						catch (Exception)
+						{
+							
+						}
+						finally
+						{
+							mo.Dispose();
+						}
 					}
 				}
 			}

@@ -25,11 +25,11 @@ namespace NPS.WPF.LibLogic.BLL
 
                 questionnaire = await HttpUtil.GetQuestionnaire(currentId, type);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // The original exception is dropped; a failure from the HTTP call is rethrown with
-                // whatever error text the last file read left, possibly empty.
-                throw new Exception(error);
+                // Rethrown with the stored read error, or the original message when there is none,
+                // keeping the original as the inner exception.
+                throw new Exception(string.IsNullOrEmpty(error) ? ex.Message : error, ex);
             }
 
             return questionnaire;

@@ -48,11 +48,11 @@ namespace NPS.WPF.LibLogic.Utility
             paraDic.Add("sn", MelnoNia.Helper.DeviceHelper.Sn());
             paraDic.Add("os", MelnoNia.Helper.DeviceHelper.Os());
             paraDic.Add("srvId", srvId);
-            // Values are joined as key=value& without URL encoding, and a trailing '&' is left
-            // after the last pair.
+            // Values are URL encoded and joined as key=value&, and a trailing '&' is left after the
+            // last pair.
             foreach (var item in paraDic)
             {
-                paras.Append(string.Format("{0}={1}&", item.Key, item.Value));
+                paras.Append(string.Format("{0}={1}&", item.Key, WebUtility.UrlEncode(item.Value)));
             }
 
             byte[] bytes = Encoding.UTF8.GetBytes(paras.ToString());
@@ -109,7 +109,7 @@ namespace NPS.WPF.LibLogic.Utility
             paraDic.Add("srvId", srvId);
             foreach (var item in paraDic)
             {
-                paras.Append(string.Format("{0}={1}&", item.Key, item.Value));
+                paras.Append(string.Format("{0}={1}&", item.Key, WebUtility.UrlEncode(item.Value)));
             }
 
             byte[] bytes = Encoding.UTF8.GetBytes(paras.ToString());
