@@ -26,8 +26,8 @@ namespace MelnoNia.ViewModel
                 // avoids redundant binding updates.
                 if (value != screenWidth)
                 {
-                    screenWidth = value; ;
-                    PorChanged("ScreenWidth");
+                    screenWidth = value;
+                    OnPropertyChanged("ScreenWidth");
                 }
             }
             get
@@ -41,8 +41,8 @@ namespace MelnoNia.ViewModel
             {
                 if (value != locationScreenWidth)
                 {
-                    locationScreenWidth = value; ;
-                    PorChanged("LocationScreenWidth");
+                    locationScreenWidth = value;
+                    OnPropertyChanged("LocationScreenWidth");
                 }
             }
             get
@@ -56,8 +56,8 @@ namespace MelnoNia.ViewModel
             {
                 if (value != locationScreenHight)
                 {
-                    locationScreenHight = value; ;
-                    PorChanged("LocationScreenHight");
+                    locationScreenHight = value;
+                    OnPropertyChanged("LocationScreenHight");
                 }
             }
             get
@@ -69,7 +69,7 @@ namespace MelnoNia.ViewModel
         /// <summary>
         /// The string passed must match the property name exactly, or bindings will not refresh.
         /// </summary>
-        void PorChanged(string property)
+        void OnPropertyChanged(string property)
         {
             // The handler test guards against no subscribers; with none, the property still
             // updates silently.
@@ -171,7 +171,7 @@ namespace MelnoNia
                 if (value != id)
                 {
                     id = value;
-                    PorChanged("ID");
+                    OnPropertyChanged("ID");
                 }
             }
         }
@@ -189,7 +189,7 @@ namespace MelnoNia
                 if (value != subTitle)
                 {
                     subTitle = value;
-                    PorChanged("SubTitle");
+                    OnPropertyChanged("SubTitle");
                 }
             }
         }
@@ -207,7 +207,7 @@ namespace MelnoNia
                 if (value != question)
                 {
                     question = value;
-                    PorChanged("Question");
+                    OnPropertyChanged("Question");
                 }
             }
         }
@@ -225,7 +225,7 @@ namespace MelnoNia
                 if (value != type)
                 {
                     type = value;
-                    PorChanged("Type");
+                    OnPropertyChanged("Type");
                 }
             }
         }
@@ -243,7 +243,7 @@ namespace MelnoNia
                 if (value != answer)
                 {
                     answer = value;
-                    PorChanged("Answer");
+                    OnPropertyChanged("Answer");
                 }
             }
         }
@@ -263,7 +263,7 @@ namespace MelnoNia
                 if (value != optionList)
                 {
                     optionList = value;
-                    PorChanged("OptionList");
+                    OnPropertyChanged("OptionList");
                 }
             }
         }
@@ -281,7 +281,7 @@ namespace MelnoNia
                 if (value != selectVisibility)
                 {
                     selectVisibility = value;
-                    PorChanged("SelectVisibility");
+                    OnPropertyChanged("SelectVisibility");
                 }
             }
         }
@@ -353,7 +353,7 @@ namespace MelnoNia
             }
         }
         public event PropertyChangedEventHandler PropertyChanged;
-        void PorChanged(string property)
+        void OnPropertyChanged(string property)
         {
             if (PropertyChanged != null)
             {
