@@ -36,9 +36,8 @@ namespace NPS.WPF.LibLogic.Utility
         {
             bool res = false;
             string result = string.Empty;
-            StringBuilder sb = new StringBuilder();
 
-            WebRequest request = WebRequest.Create((string)activeUrl);
+            WebRequest request = WebRequest.Create(activeUrl);
             request.ContentType = "application/x-www-form-urlencoded";
             request.Method = "POST";
             Dictionary<string, string> paraDic = new Dictionary<string, string>();
@@ -69,7 +68,7 @@ namespace NPS.WPF.LibLogic.Utility
                 UpdateServerDateToLocal(serverDate);
                 using (StreamReader SRreader = new StreamReader(WebResponseObj.GetResponseStream()))
                 {
-                    result = SRreader.ReadToEnd().ToString();
+                    result = SRreader.ReadToEnd();
                 }
             }
 
@@ -95,9 +94,8 @@ namespace NPS.WPF.LibLogic.Utility
         {
             bool res = false;
             string result = string.Empty;
-            StringBuilder sb = new StringBuilder();
 
-            WebRequest request = WebRequest.Create((string)activeUrl);
+            WebRequest request = WebRequest.Create(activeUrl);
             request.ContentType = "application/x-www-form-urlencoded";
             request.Method = "POST";
             Dictionary<string, string> paraDic = new Dictionary<string, string>();
@@ -124,7 +122,7 @@ namespace NPS.WPF.LibLogic.Utility
                 UpdateServerDateToLocal(serverDate);
                 using (StreamReader SRreader = new StreamReader(WebResponseObj.GetResponseStream()))
                 {
-                    result = SRreader.ReadToEnd().ToString();
+                    result = SRreader.ReadToEnd();
                 }
             }
 
@@ -181,7 +179,7 @@ namespace NPS.WPF.LibLogic.Utility
 
 
                 byte[] content = Encoding.UTF8.GetBytes(body.ToString());
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create((string)GetQuestionnaireUrl);
+                WebRequest request = WebRequest.Create(GetQuestionnaireUrl);
                 request.Method = "POST";
                 request.ContentType = "multipart/form-data; boundary=" + boundary;
                 using (var stream = await request.GetRequestStreamAsync())
@@ -245,11 +243,8 @@ namespace NPS.WPF.LibLogic.Utility
             string stringKeyHeader = "--{0}\r\nContent-Disposition: form-data; name=\"{1}\"\r\n\r\n{2}\r\n";
             try
             {
-                List<Answers> answers = new List<Answers>();
-                // A null questionnaire throws here and is caught below, giving false.
-                IList<Questions> questions = questionnaire.Questions;
-
                 boundary = DateTime.Now.Ticks.ToString("x");
+                // A null questionnaire throws here and is caught below, giving false.
                 body.AppendFormat(stringKeyHeader, boundary, "questionnaireId"
                , questionnaire.ID);
                 body.AppendFormat(stringKeyHeader, boundary, "deviceName"
@@ -276,7 +271,7 @@ namespace NPS.WPF.LibLogic.Utility
                 byte[] content = Encoding.UTF8.GetBytes(body.ToString());
 
 
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create((string)answerQuestionnaireUrl);
+                WebRequest request = WebRequest.Create(answerQuestionnaireUrl);
                 request.Method = "POST";
                 request.ContentType = "multipart/form-data; boundary=" + boundary;
                 using (var stream = await request.GetRequestStreamAsync())
@@ -326,11 +321,11 @@ namespace NPS.WPF.LibLogic.Utility
                 // server date becomes the activation date and Days becomes 0.
                 if ((qstatus.ActivedDate.ToString("yyyy-MM-dd") == Convert.ToDateTime("1900-01-01").ToString("yyyy-MM-dd")) || (qstatus.ActivedDate.ToString("yyyy-MM-dd") == Convert.ToDateTime("2016-01-01").ToString("yyyy-MM-dd")))
                 {
-                    now = Convert.ToDateTime(serverDate);
+                    now = serverDate;
                 }
                 else
                 {
-                    now = Convert.ToDateTime(qstatus.ActivedDate);
+                    now = qstatus.ActivedDate;
                 }
 
                 // While a questionnaire is ready the stored activation date is always kept, so
@@ -338,18 +333,13 @@ namespace NPS.WPF.LibLogic.Utility
                 // gives 9.
                 if (qstatus.IsQuestionnaireReady)
                 {
-                    now = Convert.ToDateTime(qstatus.ActivedDate);
+                    now = qstatus.ActivedDate;
                 }
                 qstatus.ActivedDate = now;
                 // Only the dates are compared, so the time of day and the time zone offset do not
                 // change the count within a day.
                 TimeSpan t = serverDate.Date - now.Date;
-                int day = t.Days;
-                int reqTimes = qstatus.ReqTimes;
-                int questionnairec = qstatus.QuestionnaireCount;
-
-
-                qstatus.Days = day;
+                qstatus.Days = t.Days;
                 // A pending activation is marked done by any successful server contact, not only
                 // by the registration call.
                 if (qstatus.Status == QStatusType.Activing)
