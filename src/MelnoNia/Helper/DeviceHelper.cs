@@ -68,7 +68,7 @@ namespace MelnoNia.Helper
 				{
 				    // Fewer than three fields makes the index throw, rethrown with the full
 				    // exception text as its message.
-				    sysVersion = arrDeviceInfo[2].ToString();
+				    sysVersion = arrDeviceInfo[2];
 				}
 				catch (Exception ex)
 				{
@@ -80,8 +80,7 @@ namespace MelnoNia.Helper
 
 		public static string Sn()
 		{	 
-			string sn = string.Empty;
-			sn =identifier("Win32_BIOS", "SerialNumber").Trim();
+			string sn = identifier("Win32_BIOS", "SerialNumber").Trim();
 			// Values over 128 characters are cut to 127, not 128.
 			if (sn.Length > 128)
 			{
@@ -92,9 +91,7 @@ namespace MelnoNia.Helper
 
 		public static string Os()
 		{	 
-			string os = string.Empty;
-		    os = Environment.OSVersion.ToString();
-			return os;
+			return Environment.OSVersion.ToString();
 		}
 
 		public static string Firmware()
@@ -106,7 +103,7 @@ namespace MelnoNia.Helper
 			{
 				try
 				{
-				    firmware =  arrDeviceInfo[5].ToString();
+				    firmware =  arrDeviceInfo[5];
 				}
 				catch (Exception ex)
 				{
@@ -123,9 +120,7 @@ namespace MelnoNia.Helper
 		public static string Language()	
 		{
 		 
-			string language = string.Empty;
-            language = Thread.CurrentThread.CurrentCulture.Name;
-			return language;
+			return Thread.CurrentThread.CurrentCulture.Name;
 
 		}
 
@@ -146,7 +141,7 @@ namespace MelnoNia.Helper
 					{
 						try
 						{
-							if (wmiProperty == ("BIOSVersion"))
+							if (wmiProperty == "BIOSVersion")
 							{
 								
 								// BIOSVersion is a string array and its second entry is taken; fewer
