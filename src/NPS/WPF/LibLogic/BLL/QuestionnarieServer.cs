@@ -41,11 +41,7 @@ namespace NPS.WPF.LibLogic.BLL
 
         public static async Task<bool> AnswerQuestionnaire(Questionnaire questionnaire, string answer)
         {
-            var isGood = false;
-
-            isGood = await HttpUtil.AnswerQuestionnaire(questionnaire, answer);
-
-            return isGood;
+            return await HttpUtil.AnswerQuestionnaire(questionnaire, answer);
         }
 
         #endregion

@@ -32,7 +32,7 @@ namespace NPS.WPF.LibLogic.Data
             return returnValue;
         }
 
-        public static void SetObject(T modle, String localFile, out String error)
+        public static void SetObject(T model, String localFile, out String error)
         {
             //需要回写到本地持久化文件
             error = string.Empty;
@@ -40,7 +40,7 @@ namespace NPS.WPF.LibLogic.Data
             // set.
             if (File.Exists(localFile))
             {
-                var strContext = JsonHelper.JsonSerializer<T>(modle);
+                var strContext = JsonHelper.JsonSerializer<T>(model);
 
                 try
                 {
